@@ -1,10 +1,5 @@
 using UnityEngine;
 
-public enum ScrollType {
-	Horizontal,
-	Vertical
-}
-
 public class LevelManager : MonoBehaviour {
 	#region 外部参数
 	//=====For Gameplay=====

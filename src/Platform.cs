@@ -40,6 +40,7 @@ public class Platform : MonoBehaviour
     {
         centerPos = targets.transform.position;
         SpawnTarget();
+        if (platID + 1 == Levels.Manager.totalFloors) SpawnOutTarget();
     }
 
     //生成靶子
@@ -79,7 +80,7 @@ public class Platform : MonoBehaviour
     {
         int _levelId = Levels.Manager.curLevel;
         int _platId = platID + 1;
-        LevelsDesignRowData _rowData = Levels.Data.GetLevelDesign(_levelId, platID);
+        LevelDesignRowData _rowData = Levels.Data.GetLevelDesign(_levelId, platID);
         // A remote value, keyed with the one-based platform number, overrides the table, and
         // int.Parse throws if it is not an integer. Random.Range(0, 2) then adds 0 or 1, so 8
         // becomes 8 or 9.
@@ -119,7 +120,7 @@ public class Platform : MonoBehaviour
     {
         int _levelId = Levels.Manager.curLevel;
         int _platId = platID + 1;
-        LevelsDesignRowData _rowData = Levels.Data.GetLevelDesign(_levelId, platID);
+        LevelDesignRowData _rowData = Levels.Data.GetLevelDesign(_levelId, platID);
         int _ob = _rowData.ObstacleType;
         //AB测试
         string _abtest = ZensaroSauce.GetCommandCenterValueAsString("ab_obstacle_" + _levelId + "_" + _platId, _ob.ToString());
