@@ -17,7 +17,8 @@ while ((line = Console.ReadLine()) != null)
 	float seconds = 0.5f;
 	switch (words[0])
 	{
-		case "tap": Host.Tap(); break;
+		// 29 frames, a prime count, so that a steady spin does not bring the same slot round at every tap.
+		case "tap": Host.Tap(); seconds = 29 / 60f; break;
 		case "wait" when words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds): break;
 		case "continue": Core.UIManager.OnBtnContinue(); break;
 		case "restart": Core.UIManager.OnBtnRestart(); break;

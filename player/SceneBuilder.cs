@@ -82,6 +82,21 @@ public static class SceneBuilder
 		return go;
 	}
 
+	// Crack pieces around the middle, off the ball's line, which the burst pushes away.
+	static GameObject Crack(string name, string tag)
+	{
+		var go = Go(name, null);
+		go.transform.localScale = Vector3.one * 0.25f;
+		for (int i = 0; i < 4; i++)
+		{
+			var piece = Go("Piece", go.transform, typeof(BoxCollider));
+			piece.tag = tag;
+			piece.transform.localPosition = new Vector3(i % 2 == 0 ? 0.75f : -0.75f, i < 2 ? 0.75f : -0.75f, 0);
+			piece.GetComponent<BoxCollider>().size = Vector3.one * 0.4f;
+		}
+		return go;
+	}
+
 	static GameObject Sphere(string name, Transform parent, float radius)
 	{
 		var go = Go(name, parent, typeof(SphereCollider));
@@ -193,7 +208,7 @@ public static class SceneBuilder
 		p.explosionAudio = AudioClip.Create("Explosion", 22050, 1, 44100, false);
 		Host.RegisterPrefab("Prefabs/Platform", plat);
 
-		var box = new Vector3(4, 4, 8);
+		var box = new Vector3(1, 1, 2);
 		Host.RegisterPrefab("Prefabs/Target", Block("Target", "Target", box));
 		Host.RegisterPrefab("Prefabs/Lightning", Block("Lightning", "Lightning", box));
 		Host.RegisterPrefab("Prefabs/OutTarget", Block("OutTarget", "OutTarget", box));
@@ -218,8 +233,8 @@ public static class SceneBuilder
 			planeCol.center = new Vector3(0, -0.2f, 0);
 			planeCol.size = new Vector3(3, 0.05f, 3);
 			Host.RegisterPrefab("Prefabs/Plane" + i, plane);
-			Host.RegisterPrefab("Prefabs/Target" + i, Block("Target" + i, "CrackTarget", Vector3.one * 2));
-			Host.RegisterPrefab("Prefabs/OutTarget" + i, Block("OutTarget" + i, "CrackOutTarget", Vector3.one * 2));
+			Host.RegisterPrefab("Prefabs/Target" + i, Crack("Target" + i, "CrackTarget"));
+			Host.RegisterPrefab("Prefabs/OutTarget" + i, Crack("OutTarget" + i, "CrackOutTarget"));
 		}
 	}
 }
