@@ -34,7 +34,8 @@ public static class Resources
         return File.Exists(file) ? Host.assets[path] = ReadAsset(file, Path.GetFileName(path)) : null;
     }
 
-    // {"$type": "ClassName", "field": value, ...}; see the design notes for the value forms.
+    // {"$type": "ClassName", "field": value, ...}: numbers, strings, bools, enums by name or number,
+    // arrays or lists, and [Serializable] objects by field name.
     static Object ReadAsset(string file, string name)
     {
         using var doc = JsonDocument.Parse(File.ReadAllText(file));
