@@ -89,12 +89,8 @@ public static class PlayerPrefs
 
     public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
     public static float GetFloat(string key, float defaultValue = 0) => values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
-    public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
     public static void SetInt(string key, int value) => Set(key, value);
     public static void SetFloat(string key, float value) => Set(key, value);
-    public static void SetString(string key, string value) => Set(key, value);
-    public static bool HasKey(string key) => values.ContainsKey(key);
-    public static void DeleteAll() { values.Clear(); Save(); }
 
     static void Set(string key, object value) { values[key] = value; Save(); }
 
@@ -135,7 +131,6 @@ public class Material : Object
 public class Camera : Behaviour
 {
     public float fieldOfView = 60;
-    public static Camera main => Host.Scene().Where(g => g.CompareTag("MainCamera")).Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null);
 }
 
 public class AudioClip : Object
@@ -148,15 +143,11 @@ public class AudioClip : Object
 
 public class AudioSource : Behaviour
 {
-    public AudioClip clip;
     public float volume = 1;
-    public bool mute;
     double end = -1;
 
     public bool isPlaying => Time.Now < end;
     public void PlayOneShot(AudioClip clip) { if (clip) end = Math.Max(end, Time.Now + clip.length); }
-    public void Play() { if (clip) end = Time.Now + clip.length; }
-    public void Stop() => end = -1;
 }
 
 public class ParticleSystem : Component
@@ -166,6 +157,5 @@ public class ParticleSystem : Component
 
     public bool isPlaying => Time.Now < end;
     public void Play() => end = Time.Now + duration;
-    public void Stop() => end = -1;
     public bool IsAlive(bool withChildren = true) => isPlaying;
 }

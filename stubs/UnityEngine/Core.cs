@@ -22,7 +22,6 @@ public class Object
     public static T Instantiate<T>(T original) where T : Object => (T)Host.Clone(original);
     public static void Destroy(Object obj) { if (obj) Host.doomed.Add(obj); }
     public static Object FindObjectOfType(Type type) => Host.Scene().SelectMany(g => g.comps).FirstOrDefault(type.IsInstanceOfType);
-    public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 }
 
 public sealed class GameObject : Object
@@ -63,13 +62,11 @@ public sealed class GameObject : Object
 
     public Component AddComponent(Type type)
     {
-        foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-            if (GetComponent(r.type) == null) AddComponent(r.type);
         var c = (Component)Activator.CreateInstance(type);
         Host.Init(c);
         c.gameObject = this;
         comps.Add(c);
-        if (c is MonoBehaviour m) Host.Wake(m, false);
+        if (c is MonoBehaviour m) Host.Wake(m);
         return c;
     }
 
@@ -103,8 +100,6 @@ public class MonoBehaviour : Behaviour
         Host.Step(c);
         return c;
     }
-
-    public void StopAllCoroutines() => Host.cos.ForEach(c => c.done |= ReferenceEquals(c.m, this));
 }
 
 public class YieldInstruction { }
@@ -126,14 +121,9 @@ public sealed class WaitForSeconds : YieldInstruction
 }
 
 public class SerializeField : Attribute { }
-public class HideInInspector : Attribute { }
-public class SpaceAttribute : Attribute { }
 public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
 public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-public class CreateAssetMenuAttribute : Attribute { public string fileName, menuName; public int order; }
-[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-public class RequireComponent : Attribute { public Type type; public RequireComponent(Type type) => this.type = type; }
+public class CreateAssetMenuAttribute : Attribute { public string fileName; }
 
 public enum LogType { Error, Assert, Warning, Log, Exception }
 public delegate void LogCallback(string condition, string stackTrace, LogType type);
@@ -177,7 +167,6 @@ public static class Input
 {
     internal static bool tap;
     public static bool GetMouseButtonDown(int button) => button == 0 && tap;
-    public static Vector3 mousePosition => new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
 }
 
 public static class Screen

@@ -45,7 +45,7 @@ public static class Host
         loading = true;
         try { build(); }
         finally { loading = false; }
-        foreach (var m in Behaviours()) Wake(m, false);
+        foreach (var m in Behaviours()) Wake(m);
     }
 
     public static void RegisterPrefab(string path, GameObject prefab)
@@ -108,18 +108,18 @@ public static class Host
         else if (o is Component c && !(c is Transform)) c.gameObject.comps.Remove(c);
     }
 
-    // Awake once, then OnEnable, on an active scene object; re-activation sends OnEnable again.
-    internal static void Wake(MonoBehaviour m, bool again)
+    // Awake once, when the object is first active in the scene.
+    internal static void Wake(MonoBehaviour m)
     {
-        if (loading || m.gameObject.asset || !m.gameObject.activeInHierarchy || m.awoken && !again) return;
-        if (!m.awoken) { m.awoken = true; Send(m, "Awake"); }
-        if (m.enabled) Send(m, "OnEnable");
+        if (loading || m.gameObject.asset || !m.gameObject.activeInHierarchy || m.awoken) return;
+        m.awoken = true;
+        Send(m, "Awake");
     }
 
     internal static void Wake(GameObject g)
     {
         foreach (var m in g.transform.Tree().Where(t => t.gameObject.activeInHierarchy)
-            .SelectMany(t => t.gameObject.comps.OfType<MonoBehaviour>()).ToList()) Wake(m, true);
+            .SelectMany(t => t.gameObject.comps.OfType<MonoBehaviour>()).ToList()) Wake(m);
     }
 
     // Unity catches and logs what a message or a coroutine throws; the frame goes on.
@@ -191,7 +191,7 @@ public static class Host
             gos.Add(g);
             foreach (var m in g.comps.OfType<MonoBehaviour>()) m.awoken = m.started = false;
         }
-        foreach (var m in made.SelectMany(g => g.comps.OfType<MonoBehaviour>()).ToList()) Wake(m, false);
+        foreach (var m in made.SelectMany(g => g.comps.OfType<MonoBehaviour>()).ToList()) Wake(m);
         return (Object)map[original];
     }
 

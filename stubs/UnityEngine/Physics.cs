@@ -62,7 +62,6 @@ public struct Bounds
 {
     public Vector3 center, extents;
     public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
-    public Vector3 size => extents * 2;
     public Vector3 min => center - extents;
     public Vector3 max => center + extents;
     public bool Intersects(Bounds b) => min.x <= b.max.x && max.x >= b.min.x && min.y <= b.max.y && max.y >= b.min.y && min.z <= b.max.z && max.z >= b.min.z;
@@ -110,29 +109,19 @@ public class SphereCollider : Collider
     }
 }
 
-public enum ForceMode { Force, Impulse, VelocityChange, Acceleration }
-
 public class Rigidbody : Component
 {
     public Vector3 velocity;
-    public float mass = 1;
     public bool useGravity = true, isKinematic;
 
-    public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) => velocity += mode switch
-    {
-        ForceMode.Force => force * (Time.deltaTime / mass),
-        ForceMode.Acceleration => force * Time.deltaTime,
-        ForceMode.Impulse => force / mass,
-        _ => force
-    };
-
-    // Falls off linearly to zero at the radius; the push seems to come from upwardsModifier below the centre.
+    // A force over one frame on a mass of 1, falling off linearly to zero at the radius; the push seems
+    // to come from upwardsModifier below the centre.
     public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier)
     {
         var pos = transform.position;
         float dist = Vector3.Distance(pos, explosionPosition);
         if (explosionRadius > 0 && dist > explosionRadius) return;
         var dir = (pos - explosionPosition + new Vector3(0, upwardsModifier, 0)).normalized;
-        AddForce(dir * explosionForce * (explosionRadius > 0 ? 1 - dist / explosionRadius : 1));
+        velocity += dir * explosionForce * (explosionRadius > 0 ? 1 - dist / explosionRadius : 1) * Time.deltaTime;
     }
 }

@@ -11,15 +11,13 @@ public class Transform : Component
     internal List<Transform> kids = new List<Transform>();
 
     public Vector3 localPosition { get => lp; set => lp = value; }
-    public Quaternion localRotation { get => lr; set => lr = value; }
     public Vector3 localScale { get => ls; set => ls = value; }
-    public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
     public Vector3 position { get => p is null ? lp : p.TransformPoint(lp); set => lp = p is null ? value : p.InverseTransformPoint(value); }
     public Quaternion rotation { get => p is null ? lr : p.rotation * lr; set => lr = p is null ? value : Quaternion.Inverse(p.rotation) * value; }
     public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
     public Vector3 lossyScale => p is null ? ls : Vector3.Scale(p.lossyScale, ls);
     public Vector3 forward => rotation * Vector3.forward;
-    public Transform parent { get => p; set => SetParent(value); }
+    public Transform parent => p;
     public int childCount => kids.Count;
     public Transform GetChild(int index) => kids[index];
     public Transform Find(string name) => kids.Find(k => k.name == name);
