@@ -164,7 +164,7 @@ public class Platform : MonoBehaviour
         // assignment removes any overshoot.
         while (!_isBack)
         {
-            transform.localPosition += Vector3.one * Time.deltaTime;
+            transform.localPosition += Vector3.forward * Time.deltaTime;
             if (transform.localPosition.z >= _toPos.z)
             {
                 _isBack = true;
@@ -174,7 +174,7 @@ public class Platform : MonoBehaviour
         bool _isReturn = false;
         while (!_isReturn)
         {
-            transform.localPosition -= Vector3.one * Time.deltaTime;
+            transform.localPosition -= Vector3.forward * Time.deltaTime;
             if (transform.localPosition.z <= _fromPos.z)
             {
                 _isReturn = true;
@@ -224,8 +224,8 @@ public class Platform : MonoBehaviour
 
     public void GetCrackTargets(int curTargetId, bool isBomb)
     {
-        // A bomb cracks the hit id and two on each side; otherwise only the hit id. Ids at or
-        // below zero wrap by adding 30, so id 1 with a bomb covers 29, 30, 1, 2 and 3.
+        // A bomb cracks the hit id and two on each side; otherwise only the hit id. Ids wrap round
+        // the 30 slots, so id 1 with a bomb covers 29, 30, 1, 2 and 3.
         int _tempValue = isBomb == true ? 2 : 0;
         int _tempMin = curTargetId - _tempValue;
         int _tempMax = curTargetId + _tempValue;
@@ -236,6 +236,10 @@ public class Platform : MonoBehaviour
             if (i <= 0)
             {
                 _temp = 30 + i;
+            }
+            else if (i > 30)
+            {
+                _temp = i - 30;
             }
             _listInt.Add(_temp);
         }

@@ -23,6 +23,8 @@ public class UIManager : MonoBehaviour
 
 	private int bestScore;
 
+	private Coroutine scoreBigCoroutine;
+
 	[SerializeField]
 	private Transform targetObj;
 
@@ -304,7 +306,12 @@ public class UIManager : MonoBehaviour
 		}
 		scoreTxt.text = text + Levels.Manager.curScore;
 		continueScoreTxt.text = text2 + Levels.Manager.curScore;
-		StartCoroutine(PlayScoreTextBig());
+		// A running scale animation is stopped first; two at once would cancel out and never end.
+		if (scoreBigCoroutine != null)
+		{
+			StopCoroutine(scoreBigCoroutine);
+		}
+		scoreBigCoroutine = StartCoroutine(PlayScoreTextBig());
 	}
 
 	private IEnumerator PlayScoreTextBig()

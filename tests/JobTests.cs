@@ -46,6 +46,13 @@ public class JobTests : GameTest
 		Assert.Single(Field<List<ParticleSystem>>(Core.ParticleManager, "hitPSList"));
 		Assert.False(scene.start.activeSelf);
 		Assert.Equal(_targets - 1, Plat.targetsList.Count);
+
+		// A bomb at the end of the ring wraps round: a hit on 30 cracks slots 1 and 2 as well.
+		Start("{\"ab_obstacle_1_1\":5,\"ab_target_1_1\":8}");
+		List<GameObject> _wrapped = Plat.targetsList.FindAll(t => int.Parse(t.name) <= 2);
+		Assert.NotEmpty(_wrapped);
+		Plat.GetCrackTargets(30, true);
+		Assert.All(_wrapped, t => Assert.DoesNotContain(t, Plat.targetsList));
 	}
 
 	[Fact]
@@ -111,6 +118,10 @@ public class JobTests : GameTest
 	public void Lightning_offers_one_revive_with_a_video_then_restarts()
 	{
 		Start();
+		// A failed load, whose message need not name the ad unit, is fetched again.
+		log.Clear();
+		MoPubManager.OnRewardedVideoFailedEvent("example-rewarded-video-unit", "no fill");
+		Assert.True(Logged("Rewarded video ad loaded"));
 		Shoot("Target");
 		Shoot("Lightning");
 		Assert.Equal(GameState.Over, Core.GameController.gameState);

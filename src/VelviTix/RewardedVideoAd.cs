@@ -112,7 +112,7 @@ Debug.Log ("InterstitialAd loadInterstitialPluginsForAdUnits ");
     }
     private void OnMoPubFailedEvent(string adUnitId, string errorMsg)
     {
-        if (errorMsg.Contains(_adUnit ))
+        if (adUnitId == _adUnit)
         {
             Debug.Log("Rewarded video ad for ad unit " + _adUnit + " failed to load.");
             if (ZensaroAds.AutoFetch)

@@ -100,6 +100,8 @@ public class MonoBehaviour : Behaviour
         Host.Step(c);
         return c;
     }
+
+    public void StopCoroutine(Coroutine routine) => routine.done = true;
 }
 
 public class YieldInstruction { }
