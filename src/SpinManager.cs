@@ -82,8 +82,8 @@ public class SpinManager : MonoBehaviour
 	public void StartNewCylinder()
 	{
 		SpeedUp();
-		// The bool cast uses Unity's object test, so a destroyed platform counts as absent.
-		if ((bool)Levels.Manager.curPlatform)
+		// Unity's object test counts a destroyed platform as absent.
+		if (Levels.Manager.curPlatform)
 		{
 			Levels.Manager.lastPlatform = Levels.Manager.curPlatform;
 		}
@@ -112,7 +112,6 @@ public class SpinManager : MonoBehaviour
 		yield return null;
 		rotationProgress = 0f;
 		StartCoroutine(SpinRoutine());
-		yield break;
 	}
 
 	private IEnumerator SpinRoutine()
@@ -132,27 +131,24 @@ public class SpinManager : MonoBehaviour
 					directionTimeIndex = 0;
 					rotationProgress -= 1f;
 				}
-				float num = currentRotationCurve.Evaluate(rotationProgress);
-				lastSpeed = num;
-				float num2 = Time.deltaTime * currentSpeed * num;
+				float curveSpeed = currentRotationCurve.Evaluate(rotationProgress);
+				lastSpeed = curveSpeed;
+				float angleStep = Time.deltaTime * currentSpeed * curveSpeed;
 				CheckDirection(rotationProgress);
 				if (!isClockwise)
 				{
-					num2 *= -1f;
+					angleStep *= -1f;
 					lastSpeed *= -1f;
 				}
-				Transform transform = activeCylinder;
-				transform.eulerAngles += new Vector3(0f, num2, 0f);
+				activeCylinder.eulerAngles += new Vector3(0f, angleStep, 0f);
 				// Keeps the angle within (-180, 180] by folding 190 to -170.
 				if (activeCylinder.eulerAngles.y > 180f)
 				{
-					Transform transform2 = activeCylinder;
-					transform2.eulerAngles += new Vector3(0f, -360f, 0f);
+					activeCylinder.eulerAngles += new Vector3(0f, -360f, 0f);
 				}
 				else if (activeCylinder.eulerAngles.y <= -180f)
 				{
-					Transform transform3 = activeCylinder;
-					transform3.eulerAngles += new Vector3(0f, 360f, 0f);
+					activeCylinder.eulerAngles += new Vector3(0f, 360f, 0f);
 				}
 			}
 			yield return null;
@@ -164,6 +160,5 @@ public class SpinManager : MonoBehaviour
 		// A short delay so the platform's target count is set before the dots are built.
 		yield return new WaitForSeconds(0.01f);
 		Core.UIManager.SetTargetInfo();
-		yield break;
 	}
 }
