@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -84,9 +83,9 @@ public class UIManager : MonoBehaviour
 	{
 		// A revive is offered once per run, and only when a rewarded ad is ready; otherwise the
 		// game restarts straight away.
-		bool flag = AdsManager.instance.IsRewardedVideoAvailable() && reviveCount < 1;
-		continuePanel.SetActive(flag);
-		if (flag)
+		bool canRevive = AdsManager.instance.IsRewardedVideoAvailable() && reviveCount < 1;
+		continuePanel.SetActive(canRevive);
+		if (canRevive)
 		{
 			StartCoroutine(FilledContinue());
 			StartCoroutine(NothankContinue());
@@ -156,7 +155,7 @@ public class UIManager : MonoBehaviour
 
 	public void OnBtnContinue()
 	{
-		AdsManager.instance.ShowVideo(new Action<bool>(OnRevive));
+		AdsManager.instance.ShowVideo(OnRevive);
 	}
 
 	private void OnRevive(bool isSuccess)
@@ -208,13 +207,13 @@ public class UIManager : MonoBehaviour
 		// never shrinks.
 		if (targetDots.Count < Levels.Manager.curPlatform.totalTargetCount)
 		{
-			int num = Levels.Manager.curPlatform.totalTargetCount - targetDots.Count;
-			for (int i = 1; i <= num; i++)
+			int missingDots = Levels.Manager.curPlatform.totalTargetCount - targetDots.Count;
+			for (int i = 1; i <= missingDots; i++)
 			{
-				Dot component = UnityEngine.Object.Instantiate<GameObject>(Resources.Load("Prefabs/TargetDot") as GameObject).GetComponent<Dot>();
-				component.transform.SetParent(targetObj);
-				component.transform.localScale = Vector3.one;
-				targetDots.Add(component);
+				Dot dot = Instantiate(Resources.Load("Prefabs/TargetDot") as GameObject).GetComponent<Dot>();
+				dot.transform.SetParent(targetObj);
+				dot.transform.localScale = Vector3.one;
+				targetDots.Add(dot);
 			}
 		}
 		for (int j = 1; j <= targetDots.Count; j++)
@@ -240,8 +239,7 @@ public class UIManager : MonoBehaviour
 		{
 			return;
 		}
-		Dot component = targetDots[Levels.Manager.curPlatform.hitTargetCount].GetComponent<Dot>();
-		component.IsShow(true);
+		targetDots[Levels.Manager.curPlatform.hitTargetCount].IsShow(true);
 		Levels.Manager.curPlatform.hitTargetCount++;
 	}
 
@@ -291,21 +289,20 @@ public class UIManager : MonoBehaviour
 
 	public void AddScore()
 	{
-		int num = Levels.Manager.curLevel;
 		// Each point earned is worth the current level number, so a hit on level 3 adds 3.
-		Levels.Manager.curScore += num;
-		string text = string.Empty;
-		string text2 = string.Empty;
+		Levels.Manager.curScore += Levels.Manager.curLevel;
+		string scorePrefix = string.Empty;
+		string continueScorePrefix = string.Empty;
 		if (Levels.Manager.curScore > bestScore)
 		{
-			text += "BEST:";
+			scorePrefix += "BEST:";
 			bestScore = Levels.Manager.curScore;
 			// The new best is saved to PlayerPrefs at once, on every hit that beats it.
 			PlayerPrefs.SetInt("Score", bestScore);
-			text2 += "NEW BEST:\n";
+			continueScorePrefix += "NEW BEST:\n";
 		}
-		scoreTxt.text = text + Levels.Manager.curScore;
-		continueScoreTxt.text = text2 + Levels.Manager.curScore;
+		scoreTxt.text = scorePrefix + Levels.Manager.curScore;
+		continueScoreTxt.text = continueScorePrefix + Levels.Manager.curScore;
 		// A running scale animation is stopped first; two at once would cancel out and never end.
 		if (scoreBigCoroutine != null)
 		{
@@ -378,10 +375,10 @@ public class UIManager : MonoBehaviour
 
 	public void OnBtnSound()
 	{
-		float num = PlayerPrefs.GetFloat("volume", 1f);
+		float volume = PlayerPrefs.GetFloat("volume", 1f);
 		// Sound toggles between full and muted; any nonzero stored value counts as on.
-		num = num > 0f ? 0f : 1f;
-		Core.audioManager.SetVolume(num);
+		volume = volume > 0f ? 0f : 1f;
+		Core.audioManager.SetVolume(volume);
 		SetSoundSpr();
 	}
 
