@@ -48,13 +48,13 @@ public class Platform : MonoBehaviour
     {
         //获取靶子总数
         totalTargetCount = GetTargetCount();
-        List<string> _tempSort = GetTargetSort();
+        List<string> _sort = GetTargetSort();
         // The chosen sequence needs at least targetMaxCount characters, or indexing throws. '0'
         // spawns a target and '2' spawns lightning; any other character leaves the slot empty.
         for (int i = 1; i <= Levels.Data.targetMaxCount; i++)
         {
             GameObject _target = null;
-            string type = _tempSort[i - 1];
+            string type = _sort[i - 1];
             if (type == "0")
             {
                 _target = Instantiate(Resources.Load("Prefabs/Target") as GameObject);
@@ -87,22 +87,22 @@ public class Platform : MonoBehaviour
         int _target = _rowData.Target;
         //AB测试
         string _abtest = ZensaroSauce.GetCommandCenterValueAsString("ab_target_"+ _levelId + "_"+ _platId , _target.ToString());
-        int _target1 = int.Parse(_abtest);
+        int _targetCount = int.Parse(_abtest);
         int _random = UnityEngine.Random.Range(0, 2);
-        _target1 += _random;
-        return _target1;
+        _targetCount += _random;
+        return _targetCount;
     }
 
     List<string> GetTargetSort()
     {
         List<string> _sortList = new List<string>();
         int _obId = GetObstacleType();
-        TargetDesignRowData _targetId = Levels.Data.GetTargetDesign(_obId);
+        TargetDesignRowData _targetDesign = Levels.Data.GetTargetDesign(_obId);
         // Returns an empty list when the design has no ids or the picked entry is empty.
-        if (_targetId.IdList.Length > 0)
+        if (_targetDesign.IdList.Length > 0)
         {
-            int _random = UnityEngine.Random.Range(0, _targetId.IdList.Length);
-            string _sorts = _targetId.IdList[_random];
+            int _random = UnityEngine.Random.Range(0, _targetDesign.IdList.Length);
+            string _sorts = _targetDesign.IdList[_random];
             if (_sorts != string.Empty)
             {
                 targetSort = _sorts;
@@ -188,8 +188,8 @@ public class Platform : MonoBehaviour
     {
         GameObject _oldCenter = center;
         // With int bounds Range excludes the maximum, so one of prefabs 1 to 3 is picked.
-        int _value = UnityEngine.Random.Range(1, 4);
-        GameObject _center = Instantiate(Resources.Load("Prefabs/Center" + _value.ToString()) as GameObject);
+        int _centerType = UnityEngine.Random.Range(1, 4);
+        GameObject _center = Instantiate(Resources.Load("Prefabs/Center" + _centerType.ToString()) as GameObject);
         Vector3 _cenScale = _center.transform.localScale;
         _center.transform.SetParent(this.transform);
         _center.transform.localScale = _cenScale;
@@ -197,8 +197,8 @@ public class Platform : MonoBehaviour
         Destroy(_oldCenter);
 
         GameObject _oldPlane = plane;
-        int _value1 = UnityEngine.Random.Range(1, 4);
-        GameObject _plane = Instantiate(Resources.Load("Prefabs/Plane" + _value1.ToString()) as GameObject);
+        int _planeType = UnityEngine.Random.Range(1, 4);
+        GameObject _plane = Instantiate(Resources.Load("Prefabs/Plane" + _planeType.ToString()) as GameObject);
         Vector3 _planeScale = _plane.transform.localScale;
         _plane.transform.SetParent(this.transform);
         _plane.transform.localScale = _planeScale;
@@ -226,30 +226,30 @@ public class Platform : MonoBehaviour
     {
         // A bomb cracks the hit id and two on each side; otherwise only the hit id. Ids wrap round
         // the 30 slots, so id 1 with a bomb covers 29, 30, 1, 2 and 3.
-        int _tempValue = isBomb == true ? 2 : 0;
-        int _tempMin = curTargetId - _tempValue;
-        int _tempMax = curTargetId + _tempValue;
-        List<int> _listInt = new List<int>();
-        for (int i = _tempMin; i <= _tempMax; i++)
+        int _spread = isBomb ? 2 : 0;
+        int _minId = curTargetId - _spread;
+        int _maxId = curTargetId + _spread;
+        List<int> _crackIds = new List<int>();
+        for (int i = _minId; i <= _maxId; i++)
         {
-            int _temp = i;
+            int _id = i;
             if (i <= 0)
             {
-                _temp = 30 + i;
+                _id = Levels.Data.targetMaxCount + i;
             }
-            else if (i > 30)
+            else if (i > Levels.Data.targetMaxCount)
             {
-                _temp = i - 30;
+                _id = i - Levels.Data.targetMaxCount;
             }
-            _listInt.Add(_temp);
+            _crackIds.Add(_id);
         }
         // Iterates backwards because matching targets are removed from the list.
         for (int i = targetsList.Count - 1; i >= 0; i--)
         {
             GameObject _target = targetsList[i];
-            int _value = int.Parse(_target.name);
+            int _targetId = int.Parse(_target.name);
             int _random = UnityEngine.Random.Range(1, 4);
-            if (_listInt.Contains(_value))
+            if (_crackIds.Contains(_targetId))
             {
                 if (_target.CompareTag("Target"))
                 {
