@@ -63,9 +63,9 @@ public class LevelData : MonoBehaviour {
 		int rotationAnimType = GetRotationAnimType ();
 		// The anim type is 1-based, so type 1 maps to the first curve list.
 		List <LevelDataRotation> rotationList = _rotationList [rotationAnimType - 1].dataList;
-		int anim_type = Random.Range(0, rotationList.Count);
-		Levels.Manager.curRotation = rotationList [anim_type];
-		return rotationList [anim_type];
+		int _index = Random.Range(0, rotationList.Count);
+		Levels.Manager.curRotation = rotationList [_index];
+		return rotationList [_index];
 	}
 
 	/// <summary>
@@ -74,18 +74,17 @@ public class LevelData : MonoBehaviour {
 	/// </summary>
 	private int GetRotationAnimType()
     {
-		int key1 = Levels.Manager.curLevel;
-		int key2 = Levels.Manager.curPlatform.platID + 1;
+		int level = Levels.Manager.curLevel;
+		int floor = Levels.Manager.curPlatform.platID + 1;
 		int defaultRotationAnimType = GetLevelDesign(Levels.Manager.curLevel, Levels.Manager.curPlatform.platID).AnimType;
-		string type = ZensaroSauce.GetCommandCenterValueAsString("ab_anim_" + key1 + "_" + key2, defaultRotationAnimType.ToString());
+		string type = ZensaroSauce.GetCommandCenterValueAsString("ab_anim_" + level + "_" + floor, defaultRotationAnimType.ToString());
 		return int.Parse(type);
     }
 
 	public LevelDesignRowData GetLevelDesign(int _level, int _floor) {
 		// Assumes five rows per level: level 2, floor 0 reads row 5.
 		int _row = (_level - 1) * 5 + _floor;
-		LevelDesignRowData levelRowData = levelDesign.GetData(_row) as LevelDesignRowData;
-		return levelRowData;
+		return levelDesign.GetData(_row) as LevelDesignRowData;
 	}
 
 	/// <summary>
@@ -106,8 +105,8 @@ public class LevelData : MonoBehaviour {
 		}
 		if(targetList.Count > 0)
         {
-			int _curType = Random.Range(0, targetList.Count);
-			targetRowData = targetList[_curType];
+			int _index = Random.Range(0, targetList.Count);
+			targetRowData = targetList[_index];
 		}
 		return targetRowData;
 	}
