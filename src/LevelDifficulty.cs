@@ -39,7 +39,7 @@ public class LevelDifficulty : MonoBehaviour
 		speed += Levels.Manager.curFloor * GetSpeedIncrementPerFloor();
 		// curLevel / 10 is already integer division, giving one step per ten levels.
 		speed += Mathf.FloorToInt(Levels.Manager.curLevel / 10) * speedDecrementAfterBossLevel;
-		return Mathf.Min (speed, GetMaxinumSpeed());
+		return Mathf.Min (speed, GetMaximumSpeed());
 	}
 
 	private float GetSpeedAtLevel1()
@@ -49,7 +49,7 @@ public class LevelDifficulty : MonoBehaviour
 		return int.Parse(value);
 	}
 
-	private float GetMaxinumSpeed()
+	private float GetMaximumSpeed()
 	{
 		string value = ZensaroSauce.GetCommandCenterValueAsString("ab_maximumSpeed", maximumSpeed.ToString());
 		return int.Parse(value);
