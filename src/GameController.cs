@@ -17,8 +17,6 @@ public class GameController : MonoBehaviour {
 	[SerializeField] List <Ball> balls;
 	public List <Platform> platforms;
 
-	private Vector3 _scale;
-
 	public float gameStartTime;
 	public bool isPause;
 	public bool isGameOver;
