@@ -24,7 +24,6 @@ namespace VelviTix
         RegisterEvents();
         Debug.Log ("Creating an rewarded video for ad unit " + adUnit);
         if(!_Initialized){
-Debug.Log ("InterstitialAd loadInterstitialPluginsForAdUnits ");
             Debug.Log("Initializing global rewarded videos settings ...");
             MoPubWrapper.loadRewardedVideoPluginsForAdUnits(_adUnit);
             _Initialized = true;
