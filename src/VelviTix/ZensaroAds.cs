@@ -198,9 +198,9 @@ namespace VelviTix
         }
 
 
-		public static void OnSdkInitalizedEvent (string adUnitId)
+		public static void OnSdkInitializedEvent (string adUnitId)
 		{
-			Debug.Log ("OnSdkInitalizedEvent");
+			Debug.Log ("OnSdkInitializedEvent");
 			
 			ZensaroSauce.ShowBanner (MyBannerDisplayedCallback);
 			if (AutoFetch)

@@ -25,8 +25,8 @@ namespace VelviTix
             ZensaroAds.SetAdUnit(AdUnitType.Banner, _premium ? null : _settings.bannerAdUnit);
             ZensaroAds.SetAdUnit(AdUnitType.Interstitial, _premium ? null : _settings.interstitialAdUnit);
             ZensaroAds.SetAdUnit(AdUnitType.RewardedVideo, _settings.rewardedVideoAdUnit);
-            MoPubManager.OnSdkInitializedEvent -= ZensaroAds.OnSdkInitalizedEvent;
-            MoPubManager.OnSdkInitializedEvent += ZensaroAds.OnSdkInitalizedEvent;
+            MoPubManager.OnSdkInitializedEvent -= ZensaroAds.OnSdkInitializedEvent;
+            MoPubManager.OnSdkInitializedEvent += ZensaroAds.OnSdkInitializedEvent;
             MoPubAndroid.InitializeSdk(_settings.rewardedVideoAdUnit);
             ZensaroIAP.Init(_settings.products);
         }
