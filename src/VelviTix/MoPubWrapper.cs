@@ -8,7 +8,7 @@ namespace VelviTix
 
 		public static void InitializeMoPubManager()
 		{ 	
-			MoPubManager _MoPubManagerInstance = MoPubManager.Instance;
+			_ = MoPubManager.Instance;
 		}
 
 		public static void loadBannerPluginsForAdUnits(string adUnit)
