@@ -4,8 +4,8 @@ using UnityEngine;
 using VelviTix;
 using Xunit;
 
-// One test a job, played through the scene as the player builds it.
-public class JobTests : GameTest
+// One test a feature, played through the scene as the player builds it.
+public class FeatureTests : GameTest
 {
 	static TargetDesignDataTable TargetDesign => Resources.Load("AutoGenAsset/TargetDesign") as TargetDesignDataTable;
 
