@@ -47,7 +47,7 @@ public class ParticleManager : MonoBehaviour
         }
         else
         {
-            _ps = Instantiate(hitPS).GetComponent<ParticleSystem>();
+            _ps = Instantiate(hitPS);
             hitPSList.Add(_ps);
         }
         _ps.transform.SetParent(this.transform);
@@ -66,7 +66,7 @@ public class ParticleManager : MonoBehaviour
         }
         else
         {
-            _ps = Instantiate(explosionPS).GetComponent<ParticleSystem>();
+            _ps = Instantiate(explosionPS);
             explosionList.Add(_ps);
         }
         _ps.transform.SetParent(this.transform);
